@@ -276,7 +276,7 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public override string Shows => "sprite " + sprite?.name + (color == Color.white ? "" : " color " + color);
+        public override string Shows => ((sprite == null ? "" : "sprite " + sprite.name) + (color == Color.white ? "" : " color " + color)).Trim();
     }
 }
 
