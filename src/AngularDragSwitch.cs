@@ -4,6 +4,7 @@ public class AngularDragSwitch : MonoBehaviour
 {
     private Rigidbody rb;
     [SerializeField] private float AngularDrag = 0.5f;
+    private int contacts;
 
     void Start()
     {
@@ -13,12 +14,14 @@ public class AngularDragSwitch : MonoBehaviour
     void OnCollisionEnter(Collision col)
     {
         // Each new contact restores the tuned drag.
+        contacts++;
         rb.angularDrag = AngularDrag;
     }
 
     void OnCollisionExit(Collision col)
     {
-        // Any exit zeroes drag, even while other contacts remain.
-        rb.angularDrag = 0f;
+        // Drag is zeroed only once the last contact has ended.
+        if (--contacts == 0)
+            rb.angularDrag = 0f;
     }
 }

@@ -181,6 +181,8 @@ public class GameManager : MonoBehaviour
     public void ShowPauseMenu()
     {
         AudioManager.Instance.ButtonClick();
+        // Update turns this into timeScale 0, freezing play behind the pause menu.
+        isGameActive = false;
         PauseMenu.SetActive(true);
         SetSoundImage();
         SetMusicImage();
@@ -328,9 +330,11 @@ public class GameManager : MonoBehaviour
     //Public function used to load a new level
     public void LoadLevel()
     {
-        // Resets strokes and repositions the ball but not its velocity.
+        // Resets strokes and repositions the ball at rest.
         levelPar = levelPars[currentLevel - 1];
         player.transform.position = spawnPositions[currentLevel - 1];
+        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        player.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
         levelStrokeCount = 0;
 
         LevelParText.text = "" + levelPar;

@@ -135,7 +135,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float angularDrag = 0.05f;
-        public override string Shows => "angularDrag " + angularDrag;
+        public Vector3 velocity, angularVelocity;
+        public override string Shows => "angularDrag " + angularDrag + (velocity == default ? "" : ", velocity " + velocity);
     }
 
     public class Collider : Component { }
@@ -190,6 +191,7 @@ namespace UnityEngine
 
     public record struct Vector3(float x, float y, float z)
     {
+        public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);

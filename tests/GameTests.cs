@@ -214,9 +214,11 @@ public class GameTests
         Assert.Equal("SoundOn", Sprite("Sound Toggle"));
         foreach (var hidden in new[] { "ScorePanel", "PowerPanel", "PauseButton", "Hints" })
             Assert.Null(Find(hidden));
+        Assert.Equal(0, Time.timeScale);
         Do(Game.HidePauseMenu);
         Assert.Null(Find("PauseMenu"));
         Assert.NotNull(Find("ScorePanel"));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -271,8 +273,10 @@ public class GameTests
         Assert.Equal(Scenes.Spawn(2), Find("Golfball").transform.position);
         Host.Run(2.2);
         Do(Game.AddStroke);
+        Find("Golfball").GetComponent<Rigidbody>().velocity = new Vector3(2, 0, 1);
         Do(Game.ResetLevel);
         Assert.Equal("0", Text("LevelStroke"));
+        Assert.Equal(Vector3.zero, Find("Golfball").GetComponent<Rigidbody>().velocity);
         Do(() => Game.LoadScene(0));
         Host.Frame();
         Assert.NotNull(Find("MainMenu"));
@@ -358,9 +362,14 @@ public class GameTests
     {
         StartHole(1);
         var green = new Collision { gameObject = Find("Green") };
+        var wall = new Collision { gameObject = Find("Hole") };
         Message<AngularDragSwitch>("Golfball", "OnCollisionEnter", green);
         Assert.Equal(0.5f, Find("Golfball").GetComponent<Rigidbody>().angularDrag);
+        // Rolling onto another collider: the old contact ends after the new one starts.
+        Message<AngularDragSwitch>("Golfball", "OnCollisionEnter", wall);
         Message<AngularDragSwitch>("Golfball", "OnCollisionExit", green);
+        Assert.Equal(0.5f, Find("Golfball").GetComponent<Rigidbody>().angularDrag);
+        Message<AngularDragSwitch>("Golfball", "OnCollisionExit", wall);
         Assert.Equal(0f, Find("Golfball").GetComponent<Rigidbody>().angularDrag);
     }
 
