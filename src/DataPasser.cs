@@ -32,9 +32,10 @@ public static class DataPasser
     public static string color = "red";
 
     // COLOR ASSIGNMENTS --------------------------------------
-    public static Color red = Color.HSVToRGB(0, 206, 255);
-    public static Color blue = Color.HSVToRGB(206, 245, 177);
-    public static Color yellow = Color.HSVToRGB(61, 195, 255);
+    // Hue in degrees, saturation and value out of 255, scaled to the 0..1 that HSVToRGB takes.
+    public static Color red = Color.HSVToRGB(0 / 360f, 206 / 255f, 255 / 255f);
+    public static Color blue = Color.HSVToRGB(206 / 360f, 245 / 255f, 177 / 255f);
+    public static Color yellow = Color.HSVToRGB(61 / 360f, 195 / 255f, 255 / 255f);
     // --------------------------------------------------------
 
     public static void Start()
