@@ -333,8 +333,9 @@ public class GameManager : MonoBehaviour
         // Resets strokes and repositions the ball at rest.
         levelPar = levelPars[currentLevel - 1];
         player.transform.position = spawnPositions[currentLevel - 1];
-        player.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        player.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+        Rigidbody playerBody = player.GetComponent<Rigidbody>();
+        playerBody.velocity = Vector3.zero;
+        playerBody.angularVelocity = Vector3.zero;
         levelStrokeCount = 0;
 
         LevelParText.text = "" + levelPar;
