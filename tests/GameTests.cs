@@ -362,14 +362,14 @@ public class GameTests
     {
         StartHole(1);
         var green = new Collision { gameObject = Find("Green") };
-        var wall = new Collision { gameObject = Find("Hole") };
+        var hole = new Collision { gameObject = Find("Hole") };
         Message<AngularDragSwitch>("Golfball", "OnCollisionEnter", green);
         Assert.Equal(0.5f, Find("Golfball").GetComponent<Rigidbody>().angularDrag);
         // Rolling onto another collider: the old contact ends after the new one starts.
-        Message<AngularDragSwitch>("Golfball", "OnCollisionEnter", wall);
+        Message<AngularDragSwitch>("Golfball", "OnCollisionEnter", hole);
         Message<AngularDragSwitch>("Golfball", "OnCollisionExit", green);
         Assert.Equal(0.5f, Find("Golfball").GetComponent<Rigidbody>().angularDrag);
-        Message<AngularDragSwitch>("Golfball", "OnCollisionExit", wall);
+        Message<AngularDragSwitch>("Golfball", "OnCollisionExit", hole);
         Assert.Equal(0f, Find("Golfball").GetComponent<Rigidbody>().angularDrag);
     }
 
